@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using HID_PnP_Demo.utils;
 using System.Windows.Forms;
 using System.Data;
 
