@@ -43,9 +43,8 @@ namespace HID_PnP_Demo
         }
         public static void toErrorLog(String strLine)
         {
-            // The file name runs date parts together without padding, so Jan 12 and Nov 2 both
-            // give "...112". Writing throws if the excel folder does not exist.
-            string athPath = System.Environment.CurrentDirectory + "\\excel\\Er" + DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day + "AppEr";
+            Directory.CreateDirectory(System.Environment.CurrentDirectory + "\\excel");
+            string athPath = System.Environment.CurrentDirectory + "\\excel\\Er" + DateTime.Now.ToString("yyyyMMdd") + "AppEr";
             FileStream aFile = new FileStream(athPath,FileMode.Append,FileAccess.Write);
             StreamWriter sw = new StreamWriter(aFile, System.Text.Encoding.Unicode);
             sw.WriteLine(strLine);
@@ -61,9 +60,7 @@ namespace HID_PnP_Demo
             {
                 if (process.Id != current.Id)
                 {
-                    // This compares this program's path with the current process's own module
-                    // path, not with the other process's path.
-                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == current.MainModule.FileName)
+                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == process.MainModule.FileName)
                     {
                         return process;
                     }
