@@ -26,7 +26,7 @@ namespace HID_PnP_Demo
         private readonly CommandJupiterWrite command = new CommandJupiterWrite();
         private bool connected;
 
-        private Label lblSN, lblRecordNo, lblTotal, lblUploadCount, lblCalibration, lblMessage;
+        private Label lblMessage;
         private TextBox txtSN, txtTotal, txtCalibration;
         private NumericUpDown numRecordNo, numUploadCount;
         private DateTimePicker dtpStart, dtpEnd;
@@ -50,15 +50,15 @@ namespace HID_PnP_Demo
             Text = language.Text_Main_HeaderText;
             ClientSize = new Size(960, 560);
 
-            lblSN = AddLabel(language.Text_Main_SN, 12, 12);
+            AddLabel(language.Text_Main_SN, 12, 12);
             txtSN = AddTextBox("txtSN", 180, 9, false);
-            lblRecordNo = AddLabel(language.Text_Main_RecordNo, 12, 40);
+            AddLabel(language.Text_Main_RecordNo, 12, 40);
             numRecordNo = AddNumber("numRecordNo", 180, 37, 1);
-            lblUploadCount = AddLabel(language.Text_Main_NoOfRecordUpload, 12, 68);
+            AddLabel(language.Text_Main_NoOfRecordUpload, 12, 68);
             numUploadCount = AddNumber("numUploadCount", 180, 65, 32767);
-            lblTotal = AddLabel(language.Text_Main_TotalNoOfRecords, 330, 12);
+            AddLabel(language.Text_Main_TotalNoOfRecords, 330, 12);
             txtTotal = AddTextBox("txtTotal", 500, 9, true);
-            lblCalibration = AddLabel(language.Text_Main_LastCalibrationDate, 330, 40);
+            AddLabel(language.Text_Main_LastCalibrationDate, 330, 40);
             txtCalibration = AddTextBox("txtCalibration", 500, 37, true);
 
             dtpStart = new DateTimePicker { Name = "dtpStart", Format = DateTimePickerFormat.Short, Location = new Point(330, 65), Width = 120 };
