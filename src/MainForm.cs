@@ -135,21 +135,14 @@ namespace HID_PnP_Demo
             return connected;
         }
 
-        //Sends one command and returns the 64 data bytes of the answer
-        private byte[] Send(string commandType, byte first, int recordIndex)
-        {
-            device.Write(command.GetCommandWrite(commandType, first, 0, 0, recordIndex));
-            byte[] data = new byte[64];
-            Array.Copy(device.Read(), 1, data, 0, data.Length);
-            return data;
-        }
-
+        //Reads a block part by part; each answer holds 64 data bytes after the report id
         private byte[] ReadBlock(string commandType, int parts, int recordIndex)
         {
             byte[] block = new byte[parts * 64];
             for (int part = 0; part < parts; part++)
             {
-                Send(commandType, (byte)part, recordIndex).CopyTo(block, part * 64);
+                device.Write(command.GetCommandWrite(commandType, (byte)part, 0, 0, recordIndex));
+                Array.Copy(device.Read(), 1, block, part * 64, 64);
             }
             return block;
         }
