@@ -200,7 +200,7 @@ namespace HID_PnP_Demo
             byte[] result = new byte[endIndex - startIndex + 1];
 
             int toIndex = 0;
-            for (int tempIndex = 0; tempIndex < 512; tempIndex++)
+            for (int tempIndex = 0; tempIndex < ItemData.Length; tempIndex++)
             {
                 if (tempIndex >= startIndex && tempIndex <= endIndex)
                 {

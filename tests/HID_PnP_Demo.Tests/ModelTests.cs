@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using Xunit;
 
 namespace HID_PnP_Demo.Tests
@@ -59,6 +60,20 @@ namespace HID_PnP_Demo.Tests
             Assert.Equal("Main St", stored.VFeiled2Value);
             Assert.Equal(title1, titles[12]);
             Assert.Null(titles[14]);
+        }
+
+        [Fact]
+        public void EstoniaReadsTheTenthTitleFromPastByte511()
+        {
+            byte[] title = Images.Title(1, new byte[] { 0x30, 0x00, 0x00, 0x01 }, 8, 18, 21);
+            title[17] = 1;
+            Encoding.ASCII.GetBytes("Region").CopyTo(title, 580);
+            MachineAlcoholeTest machine = Create("DataTypeMercury_Estonia");
+            machine.initTitle(title);
+
+            string[] headerline = null;
+            machine.getAllHeaderLineText(ref headerline);
+            Assert.Equal("Region", headerline[21]);
         }
 
         [Fact]
