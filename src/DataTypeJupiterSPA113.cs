@@ -379,7 +379,7 @@ namespace HID_PnP_Demo
             string ug_100ml = "ug/100mL";
             string mg_ml = "mg/mL";
             string g_L_EU = "g/L";
-            string g_L_US = "g/L";
+            string g_L_US = "g/210L";
             switch (ID)
             {
                 case 0:

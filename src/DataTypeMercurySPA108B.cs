@@ -360,7 +360,7 @@ namespace HID_PnP_Demo
             string UNIT_UG_PER_100_ML = "ug/100mL";
             string UNIT_MG_PER_ML = "mg/mL";
             string UNIT_G_PER_L = "g/L";
-            string UNIT_G_PER_210L = "g/L";
+            string UNIT_G_PER_210L = "g/210L";
             if (ID == 0)
             {
                 return UNIT_MG_PER_100_ML;

@@ -371,7 +371,7 @@ namespace HID_PnP_Demo
         /// <summary>
         /// PERMILLION_WITESPACE
         /// </summary>
-        private String PERMILLION_WITESPACE = "g/L";
+        private String PERMILLION_WITESPACE = "‰";
 
         #endregion 常量
         //unitCode 1字节

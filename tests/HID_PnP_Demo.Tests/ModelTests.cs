@@ -76,6 +76,20 @@ namespace HID_PnP_Demo.Tests
             Assert.Equal("Region", headerline[21]);
         }
 
+        [Theory]
+        [InlineData("DataTypeMercurySPA108B", "0.250g/210L")]
+        [InlineData("DataTypeJupiterSPA113", "0.250g/210L")]
+        [InlineData("DataTypeMercury_Estonia", "0.250‰")]
+        public void UnitCodeEightIsNotShownAsGramsPerLitre(string model, string alcohol)
+        {
+            byte[] bytes = Images.Record(8, 48);
+            bytes[11] = 0x08;
+            MachineAlcoholeTest record = Create(model);
+            record.VDeviceID = "80000008";
+            record.initRecord(bytes, "2024-01-10");
+            Assert.Equal(alcohol, record.vAlcoholString);
+        }
+
         [Fact]
         public void StoringARecordAgainUpdatesItsRow()
         {
