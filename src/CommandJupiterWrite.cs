@@ -32,8 +32,7 @@ namespace HID_PnP_Demo
         //Get the commad write, parameter : the string type of the command , the first parameter, the second parameter, return : byte[], the junpter write command.
         public byte[] GetCommandWrite(string commandType, byte IndexTitleOrIndexRecordColumOrID1, byte IndexRecord1ID2, byte IndexRecord2OrID3, int intIndexOfRecord)
         {
-            DateTime vTime = new DateTime();
-            vTime = DateTime.Now;
+            DateTime vTime = DateTime.Now;
             int intYear = vTime.Year;
             int intMonth = vTime.Month;
             int intDay = vTime.Day;
@@ -82,8 +81,7 @@ namespace HID_PnP_Demo
         public byte GetWeek(string weekName)
         {
             byte _resultWeek = 0;
-            string strWeekday = weekName;
-            switch (strWeekday)
+            switch (weekName)
             {
                 case "Sunday":
                     _resultWeek = 0x07;

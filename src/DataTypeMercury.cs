@@ -439,7 +439,6 @@ namespace HID_PnP_Demo
             {
                 DataTypeMercury mt = new DataTypeMercury();
                 mt.VDeviceID = ds.Tables[0].Rows[i]["Device Number"].ToString();
-                ds.Tables[0].Rows[i]["fieldex1"].ToString();
                 mt.VRecordIndex = int.Parse(ds.Tables[0].Rows[i]["fieldex1"].ToString());
                 mt.Vdatetime = DateTime.Parse(ds.Tables[0].Rows[i]["Date Time"].ToString());
                 int unit = int.Parse(ds.Tables[0].Rows[i]["Unit"].ToString());

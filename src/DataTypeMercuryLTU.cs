@@ -28,8 +28,7 @@ namespace HID_PnP_Demo
 
         public override object Clone()
         {
-            DataTypeMercuryLTU newer = new DataTypeMercuryLTU();
-            return newer;
+            return new DataTypeMercuryLTU();
         }
 
         public override void initRecord(byte[] initalData,string caliTime)
@@ -584,7 +583,6 @@ namespace HID_PnP_Demo
             {
                 DataTypeMercuryLTU test = new DataTypeMercuryLTU();
                test.VDeviceID= ds.Tables[0].Rows[i]["Device Number"].ToString();
-               string Exitem = ds.Tables[0].Rows[i]["fieldex1"].ToString();
                 test.VRecordIndex = int.Parse(ds.Tables[0].Rows[i]["fieldex1"].ToString());
                 test.Vdatetime = DateTime.Parse(ds.Tables[0].Rows[i]["Date Time"].ToString());
                 int intUnit = int.Parse(ds.Tables[0].Rows[i]["Unit"].ToString());

@@ -21,9 +21,7 @@ namespace HID_PnP_Demo
         }
         public override object Clone()
         {
-            DataTypeMercurySPA108B temp2 = new DataTypeMercurySPA108B();
-
-            return temp2;
+            return new DataTypeMercurySPA108B();
         }
         
         /// <summary>

@@ -308,7 +308,6 @@ namespace HID_PnP_Demo
             {
                 DataTypeMercury_Estonia dataTypeMericuryNew = new DataTypeMercury_Estonia();
                 dataTypeMericuryNew.VDeviceID = queryDs.Tables[0].Rows[i]["Device Number"].ToString();
-                queryDs.Tables[0].Rows[i]["fieldex1"].ToString();
                 dataTypeMericuryNew.VRecordIndex = int.Parse(queryDs.Tables[0].Rows[i]["fieldex1"].ToString());
                 dataTypeMericuryNew.Vdatetime = DateTime.Parse(queryDs.Tables[0].Rows[i]["Date Time"].ToString());
                 int unitCode = int.Parse(queryDs.Tables[0].Rows[i]["Unit"].ToString());
@@ -379,39 +378,39 @@ namespace HID_PnP_Demo
         {
             if (ID == 0)
             {
-                return MG_100ML.ToString();
+                return MG_100ML;
             }
             else if (ID == 1)
             {
-                return MG_L.ToString();
+                return MG_L;
             }
             else if (ID == 2)
             {
-                return PERCENT.ToString();
+                return PERCENT;
             }
             else if (ID == 3)
             {
-                return G_100ML.ToString();
+                return G_100ML;
             }
             else if (ID == 4)
             {
-                return PERMILLION.ToString();
+                return PERMILLION;
             }
             else if (ID == 5)
             {
-                return UG_100ML.ToString();
+                return UG_100ML;
             }
             else if (ID == 6)
             {
-                return MG_ML.ToString();
+                return MG_ML;
             }
             else if (ID == 7)
             {
-                return G_L.ToString();
+                return G_L;
             }
             else if (ID == 8)
             {
-                return PERMILLION_WITESPACE.ToString();
+                return PERMILLION_WITESPACE;
             }
             else
             {

@@ -337,7 +337,6 @@ namespace HID_PnP_Demo
 
                 machine.VDeviceID = dataSet.Tables[0].Rows[i]["Device Number"].ToString();
 
-                dataSet.Tables[0].Rows[i]["fieldex1"].ToString();
                 machine.VRecordIndex = int.Parse(dataSet.Tables[0].Rows[i]["fieldex1"].ToString());
                 machine.Vdatetime = DateTime.Parse(dataSet.Tables[0].Rows[i]["Date Time"].ToString());
 
@@ -494,18 +493,16 @@ namespace HID_PnP_Demo
 
         private string getAcoholString()
         {
-            double acohol = VAlcohol;
-
             int unitTemp = int.Parse(BitConverter.ToString(unitCode));
             if (int.Parse(BitConverter.ToString(unitCode)) == 0 || int.Parse(BitConverter.ToString(unitCode)) == 5)
             {
 
-                return acohol.ToString("000.0") + VunitCode;
+                return VAlcohol.ToString("000.0") + VunitCode;
             }
             else
             {
 
-                return acohol.ToString("0.000") + VunitCode;
+                return VAlcohol.ToString("0.000") + VunitCode;
             }
         }
 

@@ -19,8 +19,7 @@ namespace HID_PnP_Demo
         }
         public override object Clone()
         {
-            DateTypeMercuryHungary machine = new DateTypeMercuryHungary();
-            return machine;
+            return new DateTypeMercuryHungary();
         }
         public override void initRecord(byte[] initalData, string caliTime)
         {
@@ -40,7 +39,6 @@ namespace HID_PnP_Demo
             Temperature = getRecordData(15, 16);
             //检测模式
             TestModle = getRecordData(18, 18);
-            getRecordData(240, 240);
             //校准时间
             CalibrationTime = getRecordData(48, 50);
 
