@@ -402,19 +402,19 @@ namespace HID_PnP_Demo
         /// </summary>
         private string getUnitName(int ID)
         {
-            string mgkg = "mg/100mL";
+            string mg100mL = "mg/100mL";
             string mgL = "mg/L";
             string percent = "%";
-            string gkg = "g/100mL";
+            string g100mL = "g/100mL";
             string permile = "‰";
-            string ugkg = "ug/100mL";
+            string ug100mL = "ug/100mL";
             string mgmL = "mg/mL";
             string gL = "g/L";
             string gL2 = "g/L";
 
             if (ID == 0)
             {
-                return mgkg;
+                return mg100mL;
             }
             else if (ID == 1)
             {
@@ -426,7 +426,7 @@ namespace HID_PnP_Demo
             }
             else if (ID == 3)
             {
-                return gkg;
+                return g100mL;
             }
             else if (ID == 4)
             {
@@ -434,7 +434,7 @@ namespace HID_PnP_Demo
             }
             else if (ID == 5)
             {
-                return ugkg;
+                return ug100mL;
             }
             else if (ID == 6)
             {

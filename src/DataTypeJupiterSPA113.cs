@@ -373,9 +373,9 @@ namespace HID_PnP_Demo
         {
             string mg_100ml = "mg/100mL";
             string mg_L = "mg/L";
-            string Pai = "%";
+            string percent = "%";
             string g_100ml = "g/100mL";
-            string M = "\u2030"; //‰
+            string permille = "\u2030"; //‰
             string ug_100ml = "ug/100mL";
             string mg_ml = "mg/mL";
             string g_L_EU = "g/L";
@@ -387,11 +387,11 @@ namespace HID_PnP_Demo
                 case 1:
                     return mg_L;
                 case 2:
-                    return Pai;
+                    return percent;
                 case 3:
                     return g_100ml;
                 case 4:
-                    return M;
+                    return permille;
                 case 5:
                     return ug_100ml;
                 case 6:

@@ -383,19 +383,19 @@ namespace HID_PnP_Demo
 
         private string getUnitName(int ID)
         {
-            string mgdl100ml = "mg/100mL";
+            string mg100ml = "mg/100mL";
             string mgl = "mg/L";
-            string b = "%";
-            string gl100ml = "g/100mL";
-            string per = "‰";
-            string ugdl100ml = "ug/100mL";
-            string mgdlml = "mg/mL";
+            string percent = "%";
+            string g100ml = "g/100mL";
+            string permille = "‰";
+            string ug100ml = "ug/100mL";
+            string mgml = "mg/mL";
             string gl = "g/L";
             // Codes 7 and 8 both return "g/L". Any unlisted code shows "--".
-            string gml = "g/L";
+            string gl2 = "g/L";
             if (ID == 0)
             {
-                return mgdl100ml;
+                return mg100ml;
             }
             else if (ID == 1)
             {
@@ -403,23 +403,23 @@ namespace HID_PnP_Demo
             }
             else if (ID == 2)
             {
-                return b;
+                return percent;
             }
             else if (ID == 3)
             {
-                return gl100ml;
+                return g100ml;
             }
             else if (ID == 4)
             {
-                return per;
+                return permille;
             }
             else if (ID == 5)
             {
-                return ugdl100ml;
+                return ug100ml;
             }
             else if (ID == 6)
             {
-                return mgdlml;
+                return mgml;
             }
             else if (ID == 7)
             {
@@ -427,7 +427,7 @@ namespace HID_PnP_Demo
             }
             else if (ID == 8)
             {
-                return gml;
+                return gl2;
             }
             else
             {

@@ -615,24 +615,24 @@ namespace HID_PnP_Demo
 
             string mg100mL = "mg/100mL";
             string mgL = "mg/L";
-            string p = "%";
+            string percent = "%";
             string g100mL = "g/100mL";
-            string imer = "‰";
+            string permille = "‰";
             string ug100mL = "ug/100mL";
             string mgml = "mg/mL";
             string gL = "g/L";
-            string mcL = "mcg/L";
+            string mcgL = "mcg/L";
           
             if (ID == 0)
                 return mg100mL;
             else if (ID == 1)
                 return mgL;
             else if (ID == 2)
-                return p;
+                return percent;
             else if (ID == 3)
                 return g100mL;
             else if (ID == 4)
-                return imer;
+                return permille;
             else if (ID == 5)
                 return ug100mL;
             else if (ID == 6)
@@ -640,7 +640,7 @@ namespace HID_PnP_Demo
             else if (ID == 7)
                 return gL;
             else if (ID == 8)
-                return mcL;
+                return mcgL;
             else
                 return "--";
         }

@@ -352,9 +352,9 @@ namespace HID_PnP_Demo
         /// </summary>
         private String G_100ML = "g/100mL";
         /// <summary>
-        /// PERMILLION 
+        /// PERMILLE 
         /// </summary>
-        private String PERMILLION = "‰";
+        private String PERMILLE = "‰";
         /// <summary>
         /// UG_100ML
         /// </summary>
@@ -368,9 +368,9 @@ namespace HID_PnP_Demo
         /// </summary>
         private String G_L = "g/L";
         /// <summary>
-        /// PERMILLION_WITESPACE
+        /// PERMILLE_2
         /// </summary>
-        private String PERMILLION_WITESPACE = "‰";
+        private String PERMILLE_2 = "‰";
 
         #endregion 常量
         //unitCode 1字节
@@ -394,7 +394,7 @@ namespace HID_PnP_Demo
             }
             else if (ID == 4)
             {
-                return PERMILLION;
+                return PERMILLE;
             }
             else if (ID == 5)
             {
@@ -410,7 +410,7 @@ namespace HID_PnP_Demo
             }
             else if (ID == 8)
             {
-                return PERMILLION_WITESPACE;
+                return PERMILLE_2;
             }
             else
             {

@@ -374,13 +374,13 @@ namespace HID_PnP_Demo
         {
             string Unit_mg_100ml = "mg/100mL";
             string Unit_mg_L = "mg/L";
-            string Unit_UgL = "%";
-            string Unit_gL = "g/100mL";
-            string Unit_gkg = "‰";
-            string Unit_100ml = "ug/100mL";
+            string Unit_percent = "%";
+            string Unit_g_100ml = "g/100mL";
+            string Unit_permille = "‰";
+            string Unit_ug_100ml = "ug/100mL";
             string Unit_mg_ml = "mg/mL";
             string Unit_g_L = "g/L";
-            string Unit_1100 = "g/L";
+            string Unit_g_L2 = "g/L";
 
 
             if (ID == 0)
@@ -393,19 +393,19 @@ namespace HID_PnP_Demo
             }
             else if (ID == 2)
             {
-                return Unit_UgL;
+                return Unit_percent;
             }
             else if (ID == 3)
             {
-                return Unit_gL;
+                return Unit_g_100ml;
             }
             else if (ID == 4)
             {
-                return Unit_gkg;
+                return Unit_permille;
             }
             else if (ID == 5)
             {
-                return Unit_100ml;
+                return Unit_ug_100ml;
             }
             else if (ID == 6)
             {
@@ -417,7 +417,7 @@ namespace HID_PnP_Demo
             }
             else if (ID == 8)
             {
-                return Unit_1100;
+                return Unit_g_L2;
             }
 
 

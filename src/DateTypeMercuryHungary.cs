@@ -381,51 +381,51 @@ namespace HID_PnP_Demo
         }
         private string getUnitName(int ID)
         {
-            string data1 = "mg/100mL";
-            string data2 = "mg/L";
-            string data3 = "%";
-            string data4 = "g/100mL";
-            string data5 = "‰";
-            string data6 = "ug/100mL";
-            string data7 = "mg/mL";
-            string data8 = "g/L";
+            string mg100mL = "mg/100mL";
+            string mgL = "mg/L";
+            string percent = "%";
+            string g100mL = "g/100mL";
+            string permille = "‰";
+            string ug100mL = "ug/100mL";
+            string mgmL = "mg/mL";
+            string gL = "g/L";
 
-            string data9 = "mcg/L";
+            string mcgL = "mcg/L";
             if (ID == 0)
             {
-                return data1;
+                return mg100mL;
             }
             else if (ID == 1)
             {
-                return data2;
+                return mgL;
             }
             else if (ID == 2)
             {
-                return data3;
+                return percent;
             }
             else if (ID == 3)
             {
-                return data4;
+                return g100mL;
             }
             else if (ID == 4)
             {
-                return data5;
+                return permille;
             }
             else if (ID == 5)
             {
-                return data6;
+                return ug100mL;
             }
             else if (ID == 6)
             {
-                return data7;
+                return mgmL;
             }
             else if (ID == 7)
             {
-                return data8;
+                return gL;
             }
             else if (ID == 8)
             {
-                return data9;
+                return mcgL;
             }
 
 
@@ -436,35 +436,35 @@ namespace HID_PnP_Demo
         }
         private string getModeName(int ID)
         {
-            string data1 = "Aktív";
-            string data2 = "Megtadadva";
-            string data3 = "Manuális";
-            string data4 = "Megszakított";
-            string data5 = "Passzív auto";
+            string active = "Aktív";
+            string refused = "Megtadadva";
+            string manual = "Manuális";
+            string interrupted = "Megszakított";
+            string passiveAuto = "Passzív auto";
             ID = ID % 16;
             if (ID == 0)
             {
-                return data1;
+                return active;
             }
             else if (ID == 1)
             {
-                return data1;
+                return active;
             }
             else if (ID == 2)
             {
-                return data2;
+                return refused;
             }
             else if (ID == 4)
             {
-                return data3;
+                return manual;
             }
             else if (ID == 8)
             {
-                return data4;
+                return interrupted;
             }
             else if (ID == 5)
             {
-                return data5;
+                return passiveAuto;
             }
             else
             {
