@@ -41,16 +41,16 @@ namespace HID_PnP_Demo
             TestModle = getRecordData(18, 18);
             CalibrationTime = getRecordData(48, 50);
             string cali = "20" + BitConverter.ToString(CalibrationTime);
-            string dnow = "20" + BitConverter.ToString(datetime);
-            int[] datenow = new int[6];
+            string datetimeString = "20" + BitConverter.ToString(datetime);
+            int[] datetimeParts = new int[6];
             int[] datecali = new int[6];
             int index = 0;
             // The date/time yields six parts and the calibration date three, so datecali is filled
             // only while index < 3. A byte with a hex digit above 9 makes int.Parse throw here,
             // before the try below.
-            foreach (string str in dnow.Split('-'))
+            foreach (string str in datetimeString.Split('-'))
             {
-                datenow[index] = int.Parse(str);
+                datetimeParts[index] = int.Parse(str);
                 if (index < 3)
                 {
                     datecali[index] = int.Parse(cali.Split('-')[index]);
@@ -61,7 +61,7 @@ namespace HID_PnP_Demo
             // calibration date is not set either.
             try
             {
-                Vdatetime = new DateTime(datenow[0], datenow[1], datenow[2], datenow[3], datenow[4], datenow[5]);
+                Vdatetime = new DateTime(datetimeParts[0], datetimeParts[1], datetimeParts[2], datetimeParts[3], datetimeParts[4], datetimeParts[5]);
                 VCalibrationTime = new DateTime(datecali[0], datecali[1], datecali[2], 0, 0, 0);
             }
             catch (Exception) { 
@@ -490,7 +490,7 @@ namespace HID_PnP_Demo
             // Two digit-coded bytes give four digits: bytes 12 34 give "12-34", and removing the
             // dash at index 2 leaves "1234".
             string strTemp = BitConverter.ToString(Alcohol).Remove(2, 1);
-           string[] acholeStr = {strTemp.Substring(0,1), strTemp.Substring(1,1), strTemp.Substring(2,1), strTemp.Substring(3,1) };
+           string[] alcoholDigits = {strTemp.Substring(0,1), strTemp.Substring(1,1), strTemp.Substring(2,1), strTemp.Substring(3,1) };
             // This parse sits outside the try, so a unit byte that is not decimal-coded throws
             // here instead of giving -1.
             int key = int.Parse((BitConverter.ToString(unitCode)));
@@ -500,11 +500,11 @@ namespace HID_PnP_Demo
                 // non-digit nibble makes the result -1.
                 if (int.Parse(BitConverter.ToString(unitCode)) == 0 || int.Parse(BitConverter.ToString(unitCode)) == 5)
                 {
-                    result = (int.Parse(acholeStr[0]) * 100 + int.Parse(acholeStr[1]) * 10 + int.Parse(acholeStr[2]) + int.Parse(acholeStr[3]) * 0.1);
+                    result = (int.Parse(alcoholDigits[0]) * 100 + int.Parse(alcoholDigits[1]) * 10 + int.Parse(alcoholDigits[2]) + int.Parse(alcoholDigits[3]) * 0.1);
                 }
                 else
                 {
-                    result = (int.Parse(acholeStr[0])  +  int.Parse(acholeStr[1]) * 0.1 + int.Parse(acholeStr[2]) * 0.01 + int.Parse(acholeStr[3]) * 0.001);
+                    result = (int.Parse(alcoholDigits[0])  +  int.Parse(alcoholDigits[1]) * 0.1 + int.Parse(alcoholDigits[2]) * 0.01 + int.Parse(alcoholDigits[3]) * 0.001);
                 }
             }
             catch (System.Exception)

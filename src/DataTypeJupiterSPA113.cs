@@ -41,19 +41,19 @@ namespace HID_PnP_Demo
             TestModle = getRecordData(18, 18);
             CalibrationTime = getRecordData(48, 50);
 
-            string str2 = "20" + BitConverter.ToString(CalibrationTime);
-            string str3 = "20" + BitConverter.ToString(datetime);
+            string caliTimeStr = "20" + BitConverter.ToString(CalibrationTime);
+            string datetimeStr = "20" + BitConverter.ToString(datetime);
 
             int[] arrData = { 0, 0, 0, 0, 0, 0 };
             int[] arrData2 = { 0, 0, 0, 0, 0, 0 };
 
             int intCount = 0;
-            foreach (string strData in str3.Split(new string[] { "-" }, StringSplitOptions.None))
+            foreach (string strData in datetimeStr.Split(new string[] { "-" }, StringSplitOptions.None))
             {
                 arrData[intCount] = int.Parse(strData);
                 if (intCount < 3)
                 {
-                    arrData2[intCount] = int.Parse(str2.Split(new string[] { "-" }, StringSplitOptions.None)[intCount]);
+                    arrData2[intCount] = int.Parse(caliTimeStr.Split(new string[] { "-" }, StringSplitOptions.None)[intCount]);
                 }
                 intCount++;
             }
@@ -117,10 +117,10 @@ namespace HID_PnP_Demo
             VDeviceID = BitConverter.ToString(DeviceID).Replace("-", "");
             isTitleShow = getItemData(7, 16);
             CalibrationTime = getItemData(17, 19);
-            string str2 = "20" + BitConverter.ToString(CalibrationTime);
+            string caliTimeStr = "20" + BitConverter.ToString(CalibrationTime);
             try
             {
-                VCalibrationTime = DateTime.Parse(str2);
+                VCalibrationTime = DateTime.Parse(caliTimeStr);
             }
             catch (Exception)
             {

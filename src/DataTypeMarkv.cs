@@ -177,18 +177,18 @@ namespace HID_PnP_Demo
         /// </summary>
         public override bool UpdateTitle()
         {
-            string title = "";
+            string hideIndex = "";
             // The ten show-flag bytes are stored as decimal text joined by "-", for example
             // "1-0-1-...". getQueryData splits this same format.
             foreach(byte b in isTitleShow)
             {
-                title = title + b + "-";
+                hideIndex = hideIndex + b + "-";
             }
-            title = title.Remove(title.LastIndexOf("-"));
+            hideIndex = hideIndex.Remove(hideIndex.LastIndexOf("-"));
             string cmdTxt = " update titles set title1='{0}',title2='{1}',title3='{2}',title4='{3}',title5='{4}',"+
                          "title6='{5}',title7='{6}',title8='{7}',title9='{8}',title10='{9}',hideIndex='{10}' where id=1";
             string actionCmdTxt = string.Format(cmdTxt, EscapeSqlText(VFeiled1), EscapeSqlText(VFeiled2), EscapeSqlText(VFeiled3), EscapeSqlText(VFeiled4), EscapeSqlText(VFeiled5),
-                         EscapeSqlText(VFeiled6), EscapeSqlText(VFeiled7), EscapeSqlText(VFeiled8), EscapeSqlText(VFeiled9), EscapeSqlText(VFeiled10), title);
+                         EscapeSqlText(VFeiled6), EscapeSqlText(VFeiled7), EscapeSqlText(VFeiled8), EscapeSqlText(VFeiled9), EscapeSqlText(VFeiled10), hideIndex);
             int res = DbSQL.ExecuteSql(actionCmdTxt);
             if (res == 1)
             {
@@ -315,8 +315,8 @@ namespace HID_PnP_Demo
                     titles[i] = null;
                 }
             }
-            string title = ds.Tables[0].Rows[0]["hideIndex"].ToString();
-            string[] strArray = title.Split('-');
+            string hideIndex = ds.Tables[0].Rows[0]["hideIndex"].ToString();
+            string[] strArray = hideIndex.Split('-');
             // A hideIndex entry other than "1" hides its column. Entries past ten would index past
             // slot 21 and throw.
             for (int i = 0; i < strArray.Length;i++)
@@ -330,34 +330,34 @@ namespace HID_PnP_Demo
             DataSet ds1 = DbSQL.Query(cmdTxt);
             for (int i = 0; i < ds1.Tables[0].Rows.Count; i++)
             {
-                DataTypeMarkv dz = new DataTypeMarkv();
-                dz.VDeviceID = ds1.Tables[0].Rows[i]["Device Number"].ToString();
+                DataTypeMarkv record = new DataTypeMarkv();
+                record.VDeviceID = ds1.Tables[0].Rows[i]["Device Number"].ToString();
                 // fieldex1 stores the record index. Each column must parse or the whole query
                 // throws.
-                dz.VRecordIndex = int.Parse(ds1.Tables[0].Rows[i]["fieldex1"].ToString());
-                dz.Vdatetime = DateTime.Parse(ds1.Tables[0].Rows[i]["Date Time"].ToString());
+                record.VRecordIndex = int.Parse(ds1.Tables[0].Rows[i]["fieldex1"].ToString());
+                record.Vdatetime = DateTime.Parse(ds1.Tables[0].Rows[i]["Date Time"].ToString());
                 int UNIT = int.Parse(ds1.Tables[0].Rows[i]["Unit"].ToString());
-                dz.VunitCode = getUnitName(UNIT);
+                record.VunitCode = getUnitName(UNIT);
                 double alcohol = double.Parse(ds1.Tables[0].Rows[i]["BrAC"].ToString());
                 // The stored unit code picks the number format here, while Unit alone sets the
                 // name shown.
-                dz.vAlcoholString = dz.getAcoholString(UNIT.ToString(), dz.VunitCode,alcohol);
-                dz.VTestModle = getModeName(int.Parse(ds1.Tables[0].Rows[i]["Test Mode"].ToString()));
-                dz.VCalibrationTime = DateTime.Parse(ds1.Tables[0].Rows[i]["Calibrate Date"].ToString());
-                dz.VtemperatureString = ds1.Tables[0].Rows[i]["Temperature"].ToString();
-                dz.VGPSLO = ds1.Tables[0].Rows[i]["GPSLOD"].ToString();
-                dz.VGPSLA = ds1.Tables[0].Rows[i]["GPSLAD"].ToString();
-                dz.VFeiled1Value = ds1.Tables[0].Rows[i]["Field Name1"].ToString();
-                dz.VFeiled2Value = ds1.Tables[0].Rows[i]["Field Name2"].ToString();
-                dz.VFeiled3Value = ds1.Tables[0].Rows[i]["Field Name3"].ToString();
-                dz.VFeiled4Value = ds1.Tables[0].Rows[i]["Field Name4"].ToString();
-                dz.VFeiled5Value = ds1.Tables[0].Rows[i]["Field Name5"].ToString();
-                dz.VFeiled6Value = ds1.Tables[0].Rows[i]["Field Name6"].ToString();
-                dz.VFeiled7Value = ds1.Tables[0].Rows[i]["Field Name7"].ToString();
-                dz.VFeiled8Value = ds1.Tables[0].Rows[i]["Field Name8"].ToString();
-                dz.VFeiled9Value = ds1.Tables[0].Rows[i]["Field Name9"].ToString();
-                dz.VFeiled10Value = ds1.Tables[0].Rows[i]["Field Name10"].ToString();
-                Result.Add(dz);
+                record.vAlcoholString = record.getAcoholString(UNIT.ToString(), record.VunitCode,alcohol);
+                record.VTestModle = getModeName(int.Parse(ds1.Tables[0].Rows[i]["Test Mode"].ToString()));
+                record.VCalibrationTime = DateTime.Parse(ds1.Tables[0].Rows[i]["Calibrate Date"].ToString());
+                record.VtemperatureString = ds1.Tables[0].Rows[i]["Temperature"].ToString();
+                record.VGPSLO = ds1.Tables[0].Rows[i]["GPSLOD"].ToString();
+                record.VGPSLA = ds1.Tables[0].Rows[i]["GPSLAD"].ToString();
+                record.VFeiled1Value = ds1.Tables[0].Rows[i]["Field Name1"].ToString();
+                record.VFeiled2Value = ds1.Tables[0].Rows[i]["Field Name2"].ToString();
+                record.VFeiled3Value = ds1.Tables[0].Rows[i]["Field Name3"].ToString();
+                record.VFeiled4Value = ds1.Tables[0].Rows[i]["Field Name4"].ToString();
+                record.VFeiled5Value = ds1.Tables[0].Rows[i]["Field Name5"].ToString();
+                record.VFeiled6Value = ds1.Tables[0].Rows[i]["Field Name6"].ToString();
+                record.VFeiled7Value = ds1.Tables[0].Rows[i]["Field Name7"].ToString();
+                record.VFeiled8Value = ds1.Tables[0].Rows[i]["Field Name8"].ToString();
+                record.VFeiled9Value = ds1.Tables[0].Rows[i]["Field Name9"].ToString();
+                record.VFeiled10Value = ds1.Tables[0].Rows[i]["Field Name10"].ToString();
+                Result.Add(record);
 
             }
 

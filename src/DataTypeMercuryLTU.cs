@@ -57,26 +57,26 @@ namespace HID_PnP_Demo
             Feiled10Value = getRecordData(228, 243);
 
             #region 转换数据类型
-            string TestRecord = "20" + BitConverter.ToString(CalibrationTime);
-            string timeTest = "20" + BitConverter.ToString(datetime);
+            string caliTimeStr = "20" + BitConverter.ToString(CalibrationTime);
+            string datetimeStr = "20" + BitConverter.ToString(datetime);
 
 
             int[] timeRecord = new int[6];
-            int[] TimeReord = new int[6];
+            int[] caliTimeInts = new int[6];
             int i = 0;
-            foreach (string str in timeTest.Split('-'))
+            foreach (string str in datetimeStr.Split('-'))
             {
                 timeRecord[i] = int.Parse(str);
                 if (i < 3)
                 {
-                    TimeReord[i] = int.Parse(TestRecord.Split('-')[i]);
+                    caliTimeInts[i] = int.Parse(caliTimeStr.Split('-')[i]);
                 }
                 i++;
             }
             try
             {
                 Vdatetime = new DateTime(timeRecord[0],timeRecord[1],timeRecord[2],timeRecord[3], timeRecord[4], timeRecord[5]);
-                VCalibrationTime = new DateTime(TimeReord[0], TimeReord[1], TimeReord[2], 0, 0, 0);
+                VCalibrationTime = new DateTime(caliTimeInts[0], caliTimeInts[1], caliTimeInts[2], 0, 0, 0);
             }
             catch (Exception)
             { }
@@ -334,8 +334,8 @@ namespace HID_PnP_Demo
         {
             ItemData = initalData;
 
-            String ss = BitConverter.ToString(getItemData(2, 3));
-            recordCount = Convert.ToInt16(ss.Replace("-", ""), 16);
+            String recordCountHex = BitConverter.ToString(getItemData(2, 3));
+            recordCount = Convert.ToInt16(recordCountHex.Replace("-", ""), 16);
             DeviceID = getItemData(4, 7);
             VDeviceID = BitConverter.ToString(DeviceID).Replace("-", "");
             isTitleShow = getItemData(8, 17);
@@ -567,8 +567,8 @@ namespace HID_PnP_Demo
             titles[24] = null;
       
 
-            string Extitems = dsTitle.Tables[0].Rows[0]["hideIndex"].ToString();
-            string[] isTitleShow = Extitems.Split('-');
+            string hideIndex = dsTitle.Tables[0].Rows[0]["hideIndex"].ToString();
+            string[] isTitleShow = hideIndex.Split('-');
 
             for (int i = 0; i < isTitleShow.Length; i++)
             {
@@ -670,7 +670,7 @@ namespace HID_PnP_Demo
        
         private double getAcohol(Byte[] Alcohol)
         {
-            double log = 0;
+            double alcohol = 0;
             string s = BitConverter.ToString(Alcohol).Remove(2, 1);
             string[] str = new string[] { s.Substring(0, 1), s.Substring(1, 1), s.Substring(2, 1), s.Substring(3, 1) };
 
@@ -680,27 +680,27 @@ namespace HID_PnP_Demo
                 switch (unit)
                 {
                     case 0:
-                        log = (int.Parse(str[0]) * 100 + int.Parse(str[1]) * 10 + int.Parse(str[2])) + (int.Parse(str[3]) * 0.1);
+                        alcohol = (int.Parse(str[0]) * 100 + int.Parse(str[1]) * 10 + int.Parse(str[2])) + (int.Parse(str[3]) * 0.1);
                         break;
                     case 5:
-                        log = (int.Parse(str[0]) * 100 + int.Parse(str[1]) * 10 + int.Parse(str[2])) + (int.Parse(str[3]) * 0.1);
+                        alcohol = (int.Parse(str[0]) * 100 + int.Parse(str[1]) * 10 + int.Parse(str[2])) + (int.Parse(str[3]) * 0.1);
                         break;
                     case 8:
                         if (str[0] == "0")
-                            log = (int.Parse(str[1]) * 100 + int.Parse(str[2]) * 10 + int.Parse(str[3]));
+                            alcohol = (int.Parse(str[1]) * 100 + int.Parse(str[2]) * 10 + int.Parse(str[3]));
                         else
-                            log = (int.Parse(str[0]) * 1000 + int.Parse(str[1]) * 100 + int.Parse(str[2]) * 10 + int.Parse(str[3]));
+                            alcohol = (int.Parse(str[0]) * 1000 + int.Parse(str[1]) * 100 + int.Parse(str[2]) * 10 + int.Parse(str[3]));
                         break;
                     default:
-                        log = (int.Parse(str[0])) + (int.Parse(str[1]) * 0.1) + (int.Parse(str[2]) * 0.01) + (int.Parse(str[3]) * 0.001);
+                        alcohol = (int.Parse(str[0])) + (int.Parse(str[1]) * 0.1) + (int.Parse(str[2]) * 0.01) + (int.Parse(str[3]) * 0.001);
                         break;
                 }
             }
             catch (Exception)
             {
-                log =-1;
+                alcohol =-1;
             }
-            return log;
+            return alcohol;
         }
 
         private string getAcoholString()

@@ -189,16 +189,16 @@ namespace HID_PnP_Demo
 
         public override bool UpdateTitle()
         {
-            string titleOri = "";
+            string hideIndex = "";
             foreach (var temp in isTitleShow)
             {
-                titleOri += (temp + "-");
+                hideIndex += (temp + "-");
             }
-            titleOri = titleOri.Remove(titleOri.LastIndexOf("-"));
+            hideIndex = hideIndex.Remove(hideIndex.LastIndexOf("-"));
 
             string sql = " update titles set title1='{0}',title2='{1}',title3='{2}',title4='{3}',title5='{4}',title6='{5}',"
              + "title7='{6}',title8='{7}',title9='{8}',title10='{9}',hideIndex='{10}' where id=1";
-            sql = string.Format(sql, VFeiled1, VFeiled2, VFeiled3, VFeiled4, VFeiled5, VFeiled6, VFeiled7, VFeiled8, VFeiled9, VFeiled10, titleOri);
+            sql = string.Format(sql, VFeiled1, VFeiled2, VFeiled3, VFeiled4, VFeiled5, VFeiled6, VFeiled7, VFeiled8, VFeiled9, VFeiled10, hideIndex);
             int result = DbSQL.ExecuteSql(sql);
             if (result == 1)
             {
@@ -315,32 +315,32 @@ namespace HID_PnP_Demo
             DataSet ds = DbSQL.Query(sql);
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
-                DataTypeMercurySPA108B tempRecordMercuryCTH12D = new DataTypeMercurySPA108B();
+                DataTypeMercurySPA108B record = new DataTypeMercurySPA108B();
                 #region field1-10值
-                tempRecordMercuryCTH12D.VDeviceID = ds.Tables[0].Rows[i]["Device Number"].ToString();
-                tempRecordMercuryCTH12D.VRecordIndex = int.Parse(ds.Tables[0].Rows[i]["fieldex1"].ToString());
-                tempRecordMercuryCTH12D.Vdatetime = DateTime.Parse(ds.Tables[0].Rows[i]["Date Time"].ToString());
+                record.VDeviceID = ds.Tables[0].Rows[i]["Device Number"].ToString();
+                record.VRecordIndex = int.Parse(ds.Tables[0].Rows[i]["fieldex1"].ToString());
+                record.Vdatetime = DateTime.Parse(ds.Tables[0].Rows[i]["Date Time"].ToString());
                 int unitcode = int.Parse(ds.Tables[0].Rows[i]["Unit"].ToString());
-                tempRecordMercuryCTH12D.VunitCode = getUnitName(unitcode);
+                record.VunitCode = getUnitName(unitcode);
                 double valcohol = double.Parse(ds.Tables[0].Rows[i]["BrAC"].ToString());
-                tempRecordMercuryCTH12D.vAlcoholString = tempRecordMercuryCTH12D.getAcoholString(unitcode.ToString(), tempRecordMercuryCTH12D.VunitCode, valcohol);
-                tempRecordMercuryCTH12D.VTestModle = getModeName(int.Parse(ds.Tables[0].Rows[i]["Test Mode"].ToString()));
+                record.vAlcoholString = record.getAcoholString(unitcode.ToString(), record.VunitCode, valcohol);
+                record.VTestModle = getModeName(int.Parse(ds.Tables[0].Rows[i]["Test Mode"].ToString()));
 
-                tempRecordMercuryCTH12D.VCalibrationTime = DateTime.Parse(ds.Tables[0].Rows[i]["Calibrate Date"].ToString());
-                tempRecordMercuryCTH12D.VGPSLO = ds.Tables[0].Rows[i]["GPSLOD"].ToString();
-                tempRecordMercuryCTH12D.VGPSLA = ds.Tables[0].Rows[i]["GPSLAD"].ToString();
-                tempRecordMercuryCTH12D.VFeiled1Value = ds.Tables[0].Rows[i]["Field Name1"].ToString();
-                tempRecordMercuryCTH12D.VFeiled2Value = ds.Tables[0].Rows[i]["Field Name2"].ToString();
-                tempRecordMercuryCTH12D.VFeiled3Value = ds.Tables[0].Rows[i]["Field Name3"].ToString();
-                tempRecordMercuryCTH12D.VFeiled4Value = ds.Tables[0].Rows[i]["Field Name4"].ToString();
-                tempRecordMercuryCTH12D.VFeiled5Value = ds.Tables[0].Rows[i]["Field Name5"].ToString();
-                tempRecordMercuryCTH12D.VFeiled6Value = ds.Tables[0].Rows[i]["Field Name6"].ToString();
-                tempRecordMercuryCTH12D.VFeiled7Value = ds.Tables[0].Rows[i]["Field Name7"].ToString();
-                tempRecordMercuryCTH12D.VFeiled8Value = ds.Tables[0].Rows[i]["Field Name8"].ToString();
-                tempRecordMercuryCTH12D.VFeiled9Value = ds.Tables[0].Rows[i]["Field Name9"].ToString();
-                tempRecordMercuryCTH12D.VFeiled10Value = ds.Tables[0].Rows[i]["Field Name10"].ToString();
+                record.VCalibrationTime = DateTime.Parse(ds.Tables[0].Rows[i]["Calibrate Date"].ToString());
+                record.VGPSLO = ds.Tables[0].Rows[i]["GPSLOD"].ToString();
+                record.VGPSLA = ds.Tables[0].Rows[i]["GPSLAD"].ToString();
+                record.VFeiled1Value = ds.Tables[0].Rows[i]["Field Name1"].ToString();
+                record.VFeiled2Value = ds.Tables[0].Rows[i]["Field Name2"].ToString();
+                record.VFeiled3Value = ds.Tables[0].Rows[i]["Field Name3"].ToString();
+                record.VFeiled4Value = ds.Tables[0].Rows[i]["Field Name4"].ToString();
+                record.VFeiled5Value = ds.Tables[0].Rows[i]["Field Name5"].ToString();
+                record.VFeiled6Value = ds.Tables[0].Rows[i]["Field Name6"].ToString();
+                record.VFeiled7Value = ds.Tables[0].Rows[i]["Field Name7"].ToString();
+                record.VFeiled8Value = ds.Tables[0].Rows[i]["Field Name8"].ToString();
+                record.VFeiled9Value = ds.Tables[0].Rows[i]["Field Name9"].ToString();
+                record.VFeiled10Value = ds.Tables[0].Rows[i]["Field Name10"].ToString();
 
-                Result.Add(tempRecordMercuryCTH12D);
+                Result.Add(record);
                 #endregion
             }
 

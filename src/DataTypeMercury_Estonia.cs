@@ -306,30 +306,30 @@ namespace HID_PnP_Demo
             #region 赋值
             for (int i = 0; i < queryDs.Tables[0].Rows.Count; i++)
             {
-                DataTypeMercury_Estonia dataTypeMericuryNew = new DataTypeMercury_Estonia();
-                dataTypeMericuryNew.VDeviceID = queryDs.Tables[0].Rows[i]["Device Number"].ToString();
-                dataTypeMericuryNew.VRecordIndex = int.Parse(queryDs.Tables[0].Rows[i]["fieldex1"].ToString());
-                dataTypeMericuryNew.Vdatetime = DateTime.Parse(queryDs.Tables[0].Rows[i]["Date Time"].ToString());
+                DataTypeMercury_Estonia record = new DataTypeMercury_Estonia();
+                record.VDeviceID = queryDs.Tables[0].Rows[i]["Device Number"].ToString();
+                record.VRecordIndex = int.Parse(queryDs.Tables[0].Rows[i]["fieldex1"].ToString());
+                record.Vdatetime = DateTime.Parse(queryDs.Tables[0].Rows[i]["Date Time"].ToString());
                 int unitCode = int.Parse(queryDs.Tables[0].Rows[i]["Unit"].ToString());
-                dataTypeMericuryNew.VunitCode = getUnitName(unitCode);
-                Double dr = double.Parse(queryDs.Tables[0].Rows[i]["BrAC"].ToString());
-                dataTypeMericuryNew.vAlcoholString = dataTypeMericuryNew.getAcoholString(unitCode + "", dataTypeMericuryNew.VunitCode, dr);
-                dataTypeMericuryNew.VTestModle = getModeName(int.Parse(queryDs.Tables[0].Rows[i]["Test Mode"].ToString()));
-                dataTypeMericuryNew.VCalibrationTime = DateTime.Parse(queryDs.Tables[0].Rows[i]["Calibrate Date"].ToString());
+                record.VunitCode = getUnitName(unitCode);
+                Double Dvalcohol = double.Parse(queryDs.Tables[0].Rows[i]["BrAC"].ToString());
+                record.vAlcoholString = record.getAcoholString(unitCode + "", record.VunitCode, Dvalcohol);
+                record.VTestModle = getModeName(int.Parse(queryDs.Tables[0].Rows[i]["Test Mode"].ToString()));
+                record.VCalibrationTime = DateTime.Parse(queryDs.Tables[0].Rows[i]["Calibrate Date"].ToString());
 
-                dataTypeMericuryNew.VGPSLO = queryDs.Tables[0].Rows[i]["GPSLOD"].ToString();
-                dataTypeMericuryNew.VGPSLA = queryDs.Tables[0].Rows[i]["GPSLAD"].ToString();
-                dataTypeMericuryNew.VFeiled1Value = queryDs.Tables[0].Rows[i]["Field Name1"].ToString();
-                dataTypeMericuryNew.VFeiled2Value = queryDs.Tables[0].Rows[i]["Field Name2"].ToString();
-                dataTypeMericuryNew.VFeiled3Value = queryDs.Tables[0].Rows[i]["Field Name3"].ToString();
-                dataTypeMericuryNew.VFeiled4Value = queryDs.Tables[0].Rows[i]["Field Name4"].ToString();
-                dataTypeMericuryNew.VFeiled5Value = queryDs.Tables[0].Rows[i]["Field Name5"].ToString();
-                dataTypeMericuryNew.VFeiled6Value = queryDs.Tables[0].Rows[i]["Field Name6"].ToString();
-                dataTypeMericuryNew.VFeiled7Value = queryDs.Tables[0].Rows[i]["Field Name7"].ToString();
-                dataTypeMericuryNew.VFeiled8Value = queryDs.Tables[0].Rows[i]["Field Name8"].ToString();
-                dataTypeMericuryNew.VFeiled9Value = queryDs.Tables[0].Rows[i]["Field Name9"].ToString();
-                dataTypeMericuryNew.VFeiled10Value = queryDs.Tables[0].Rows[i]["Field Name10"].ToString();
-                Result.Add(dataTypeMericuryNew);
+                record.VGPSLO = queryDs.Tables[0].Rows[i]["GPSLOD"].ToString();
+                record.VGPSLA = queryDs.Tables[0].Rows[i]["GPSLAD"].ToString();
+                record.VFeiled1Value = queryDs.Tables[0].Rows[i]["Field Name1"].ToString();
+                record.VFeiled2Value = queryDs.Tables[0].Rows[i]["Field Name2"].ToString();
+                record.VFeiled3Value = queryDs.Tables[0].Rows[i]["Field Name3"].ToString();
+                record.VFeiled4Value = queryDs.Tables[0].Rows[i]["Field Name4"].ToString();
+                record.VFeiled5Value = queryDs.Tables[0].Rows[i]["Field Name5"].ToString();
+                record.VFeiled6Value = queryDs.Tables[0].Rows[i]["Field Name6"].ToString();
+                record.VFeiled7Value = queryDs.Tables[0].Rows[i]["Field Name7"].ToString();
+                record.VFeiled8Value = queryDs.Tables[0].Rows[i]["Field Name8"].ToString();
+                record.VFeiled9Value = queryDs.Tables[0].Rows[i]["Field Name9"].ToString();
+                record.VFeiled10Value = queryDs.Tables[0].Rows[i]["Field Name10"].ToString();
+                Result.Add(record);
             }
             #endregion
         }
@@ -504,7 +504,7 @@ namespace HID_PnP_Demo
         }
         private Double getAcohol(byte[] Alcohol)
         {
-            Double vacohlo = 0;
+            Double alcohol = 0;
             String tempStr = BitConverter.ToString(Alcohol).Remove(2, 1);
             String[] strs = new String[]{              
                 tempStr.Substring(0,1),
@@ -517,19 +517,19 @@ namespace HID_PnP_Demo
             {
                 if ((int.Parse(BitConverter.ToString(unitCode)) == 0) || (int.Parse(BitConverter.ToString(unitCode)) == 5))
                 {
-                    vacohlo = int.Parse(strs[0]) * 100 + int.Parse(strs[1]) * 10 + int.Parse(strs[2]) + int.Parse(strs[3]) * 0.1;
+                    alcohol = int.Parse(strs[0]) * 100 + int.Parse(strs[1]) * 10 + int.Parse(strs[2]) + int.Parse(strs[3]) * 0.1;
                 }
                 else
                 {
-                    vacohlo = int.Parse(strs[0]) + int.Parse(strs[1]) * 0.1 + int.Parse(strs[2]) * 0.01 + int.Parse(strs[3]) * 0.001;
+                    alcohol = int.Parse(strs[0]) + int.Parse(strs[1]) * 0.1 + int.Parse(strs[2]) * 0.01 + int.Parse(strs[3]) * 0.001;
                 }
             }
 
             catch (Exception ex1)
             {
-                vacohlo = -1;
+                alcohol = -1;
             }
-            return vacohlo;
+            return alcohol;
 
         }
         private String getAcoholString()

@@ -120,8 +120,8 @@ namespace HID_PnP_Demo
         public override void initTitle(byte[] initalData)
         {
             this.ItemData = initalData;
-            string temp = BitConverter.ToString(getItemData(2, 3));
-            recordCount = Convert.ToInt16(temp.Replace("-", ""), 16);
+            string recordCountHex = BitConverter.ToString(getItemData(2, 3));
+            recordCount = Convert.ToInt16(recordCountHex.Replace("-", ""), 16);
 
             DeviceID = getItemData(4, 7);
             VDeviceID = BitConverter.ToString(DeviceID).Replace("-", "");
@@ -342,9 +342,9 @@ namespace HID_PnP_Demo
 
                 int unitTemp = int.Parse(dataSet.Tables[0].Rows[i]["Unit"].ToString());
                 machine.VunitCode = getUnitName(unitTemp);
-                double DvalcohoTemp = double.Parse(dataSet.Tables[0].Rows[i]["BrAC"].ToString());
+                double Dvalcohol = double.Parse(dataSet.Tables[0].Rows[i]["BrAC"].ToString());
 
-                machine.vAlcoholString = machine.getAcoholString(unitTemp.ToString(), machine.VunitCode, DvalcohoTemp);
+                machine.vAlcoholString = machine.getAcoholString(unitTemp.ToString(), machine.VunitCode, Dvalcohol);
                 machine.VTestModle = getModeName(int.Parse(dataSet.Tables[0].Rows[i]["Test Mode"].ToString()));
                 machine.VCalibrationTime = DateTime.Parse(dataSet.Tables[0].Rows[i]["Calibrate Date"].ToString());
 

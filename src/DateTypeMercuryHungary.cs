@@ -48,14 +48,14 @@ namespace HID_PnP_Demo
             int[] dates = new int[6];
             int[] calidates = new int[6];
             int i = 0;
-            string[] dateppp = datetimeT.Split('-');
-            string[] calidateppp = caliT.Split('-');
-            foreach (var item in dateppp)
+            string[] dateParts = datetimeT.Split('-');
+            string[] caliDateParts = caliT.Split('-');
+            foreach (var item in dateParts)
             {
                 dates[i] = int.Parse(item);
                 if (i < 3)
                 {
-                    calidates[i] = int.Parse(calidateppp[i]);
+                    calidates[i] = int.Parse(caliDateParts[i]);
                 }
                 i++;
             }
@@ -141,8 +141,8 @@ namespace HID_PnP_Demo
         {
             ItemData = initalData;
             //记录总数
-            string sss = BitConverter.ToString(getItemData(2, 3));
-            recordCount = Convert.ToInt16(sss.Replace("-", ""), 16);
+            string recordCountHex = BitConverter.ToString(getItemData(2, 3));
+            recordCount = Convert.ToInt16(recordCountHex.Replace("-", ""), 16);
             //标识号
             DeviceID = getItemData(4, 7);
             VDeviceID = BitConverter.ToString(DeviceID).Replace("-", "");
@@ -199,30 +199,30 @@ namespace HID_PnP_Demo
         /// </summary>
         public override bool UpdateTitle()
         {
-            string indexfiled = "";
+            string hideIndex = "";
             foreach (var item in isTitleShow)
             {
-                indexfiled += item + "-";
+                hideIndex += item + "-";
             }
-            indexfiled = indexfiled.Remove(indexfiled.LastIndexOf("-"));
+            hideIndex = hideIndex.Remove(hideIndex.LastIndexOf("-"));
             string strSql = " update titles set title1='{0}',title2='{1}',title3='{2}',title4='{3}',title5='{4}',title6='{5}',title7='{6}',title8='{7}',title9='{8}',title10='{9}',hideIndex='{10}' where id=1";
             string sqlu = string.Format(strSql, ReplaceAccessSPCharactors(VFeiled1), ReplaceAccessSPCharactors(VFeiled2)
             , ReplaceAccessSPCharactors(VFeiled3), ReplaceAccessSPCharactors(VFeiled4), ReplaceAccessSPCharactors(VFeiled5)
             , ReplaceAccessSPCharactors(VFeiled6), ReplaceAccessSPCharactors(VFeiled7), ReplaceAccessSPCharactors(VFeiled8)
-            , ReplaceAccessSPCharactors(VFeiled9), ReplaceAccessSPCharactors(VFeiled10), indexfiled);
+            , ReplaceAccessSPCharactors(VFeiled9), ReplaceAccessSPCharactors(VFeiled10), hideIndex);
 
             string strSqlm = " update titles set title1='{0}',title2='{1}',title3='{2}',title4='{3}',title5='{4}',title6='{5}',title7='{6}',title8='{7}',title9='{8}',title10='{9}',hideIndex='{10}' where devID='{11}'";
             string sqlm = string.Format(strSqlm, ReplaceAccessSPCharactors(VFeiled1), ReplaceAccessSPCharactors(VFeiled2)
             , ReplaceAccessSPCharactors(VFeiled3), ReplaceAccessSPCharactors(VFeiled4), ReplaceAccessSPCharactors(VFeiled5)
             , ReplaceAccessSPCharactors(VFeiled6), ReplaceAccessSPCharactors(VFeiled7), ReplaceAccessSPCharactors(VFeiled8)
-            , ReplaceAccessSPCharactors(VFeiled9), ReplaceAccessSPCharactors(VFeiled10), indexfiled, ReplaceAccessSPCharactors(VDeviceID));
+            , ReplaceAccessSPCharactors(VFeiled9), ReplaceAccessSPCharactors(VFeiled10), hideIndex, ReplaceAccessSPCharactors(VDeviceID));
 
             string strSqli = " insert into titles (title1,title2,title3,title4,title5,title6,title7,title8,title9,title10,hideIndex,devID)"
                     + "values ('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}')";
             string sqli = string.Format(strSqli, ReplaceAccessSPCharactors(VFeiled1), ReplaceAccessSPCharactors(VFeiled2), ReplaceAccessSPCharactors(VFeiled3),
                 ReplaceAccessSPCharactors(VFeiled4), ReplaceAccessSPCharactors(VFeiled5),
                 ReplaceAccessSPCharactors(VFeiled6), ReplaceAccessSPCharactors(VFeiled7), ReplaceAccessSPCharactors(VFeiled8), ReplaceAccessSPCharactors(VFeiled9),
-                ReplaceAccessSPCharactors(VFeiled10), indexfiled, ReplaceAccessSPCharactors(VDeviceID));
+                ReplaceAccessSPCharactors(VFeiled10), hideIndex, ReplaceAccessSPCharactors(VDeviceID));
 
             string sqlg = string.Format("select * from titles where devID='{0}'", ReplaceAccessSPCharactors(VDeviceID));
             if (VFeiled10 == null)
