@@ -74,7 +74,7 @@ namespace HID_PnP_Demo
                 Vdatetime = new DateTime(VDateTimeArry[0], VDateTimeArry[1], VDateTimeArry[2], VDateTimeArry[3], VDateTimeArry[4], VDateTimeArry[5]);
                 VCalibrationTime = new DateTime(VCalibrationTimeArray[0], VCalibrationTimeArray[1], VCalibrationTimeArray[2], 0, 0, 0);
             }
-            catch (Exception e) {  }
+            catch (Exception) {  }
             // The unit byte's hex text is read as decimal, so 0x05 becomes unit 5.
             VunitCode = getUnitName(int.Parse(BitConverter.ToString(unitCode)));
             VAlcohol = getAcohol(Alcohol);
@@ -144,7 +144,7 @@ namespace HID_PnP_Demo
                 // Parse failure is swallowed and VCalibrationTime keeps its earlier value.
                 VCalibrationTime = DateTime.Parse(VCalibrationString);
             }
-            catch (Exception e) { }
+            catch (Exception) { }
 
             Feiled1 = getItemData(20, 35);
             Feiled2 = getItemData(66, 81);
@@ -484,7 +484,7 @@ namespace HID_PnP_Demo
                     valcohol += int.Parse(strs[0]) + int.Parse(strs[1]) * 0.1 + int.Parse(strs[2]) * 0.01 + int.Parse(strs[3]) * 0.001;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 valcohol = -1;
             }

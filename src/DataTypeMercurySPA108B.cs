@@ -65,7 +65,7 @@ namespace HID_PnP_Demo
                 Vdatetime = new DateTime(intT[0], intT[1], intT[2], intT[3], intT[4], intT[5]);
                 VCalibrationTime = new DateTime(intC[0], intC[1], intC[2], 0, 0, 0);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -136,7 +136,7 @@ namespace HID_PnP_Demo
             {
                 VCalibrationTime = DateTime.Parse(str1);
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
             Feiled1 = getItemData(21, 36);
@@ -447,7 +447,7 @@ namespace HID_PnP_Demo
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
                 temp = -1;

@@ -138,7 +138,7 @@ namespace HID_PnP_Demo
             {
                 this.VCalibrationTime = DateTime.Parse(caliTimeStr);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
@@ -525,7 +525,7 @@ namespace HID_PnP_Demo
                 }
             }
 
-            catch (Exception ex1)
+            catch (Exception)
             {
                 alcohol = -1;
             }
